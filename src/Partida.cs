@@ -61,6 +61,11 @@ public class Partida : MonoBehaviour
         }
 
         partida.corazones = 5;
+        // A match that ended at zero hearts left drawing blocked, so the block is lifted here.
+        incapacitado.SetActive(false);
+        baraja0.GetComponent<Button>().enabled = true;
+        baraja1.GetComponent<Button>().enabled = true;
+        baraja2.GetComponent<Button>().enabled = true;
         // Child 0 of unaBaraja is not a heart. Children 1 to 5 are the five heart buttons, all
         // reset to whole.
         for (int i = 0; i < 5; i++)
