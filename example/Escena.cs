@@ -13,11 +13,10 @@ using UnityEngine.UI;
 /// </summary>
 public class Escena
 {
-    public GameController gameController;
     public CrearBaraja crearBaraja;
     public SeleccionarBaraja seleccionarBaraja;
     public Partida partida;
-    public Canvas error;
+    Canvas error;
     Text errorMensaje;
 
     /// <summary>
@@ -32,7 +31,7 @@ public class Escena
     {
         Engine.LoadEmptyScene();
         EventSystem.current = Objeto("EventSystem", null).AddComponent<EventSystem>();
-        gameController = Objeto("GameController", null).AddComponent<GameController>();
+        GameController gameController = Objeto("GameController", null).AddComponent<GameController>();
         GuardarCargar guardarCargar = Objeto("GuardarCargar", null).AddComponent<GuardarCargar>();
         CrearBaraja cb = crearBaraja = Objeto("CrearBaraja", null).AddComponent<CrearBaraja>();
         SeleccionarBaraja sb = seleccionarBaraja = Objeto("SeleccionarBaraja", null).AddComponent<SeleccionarBaraja>();
