@@ -53,7 +53,16 @@ public class GuardarCargar : MonoBehaviour
             FileStream fileStream = File.Open(rutaArchivo, FileMode.Open);
             BinaryReader b = new BinaryReader(fileStream);
 
-            DatosAGuardar datosGuardados = DatosAGuardar.Leer(b);
+            DatosAGuardar datosGuardados;
+            try
+            {
+                datosGuardados = DatosAGuardar.Leer(b);
+            }
+            catch (System.Exception e) when (e is IOException || e is System.FormatException)
+            {
+                // A truncated or damaged file is closed below and loads as no decks.
+                datosGuardados = new DatosAGuardar();
+            }
             // The loaded lists replace the static ones. A file with a wrong header gives empty
             // lists.
             DatosDelJuego.barajas = datosGuardados.barajasEnDisco;

@@ -73,6 +73,11 @@ public class SeleccionarBaraja : MonoBehaviour
         // chosen.
         if (baraja.GetComponent<Image>().color == Color.white)
         {
+            // With both slots taken the row stays white, so it is never marked without a slot.
+            if (B1 != null && B2 != null)
+            {
+                return;
+            }
             baraja.GetComponent<Image>().color = new Color(.2f, .2f, .2f, 1f);
             // A deck fills the first free slot, B1 before B2.
             if (B1 == null)
@@ -82,14 +87,13 @@ public class SeleccionarBaraja : MonoBehaviour
                 {
                     if (DatosDelJuego.nombreBarajas[a] == nombreBaraja)
                     {
+                        // The header is set before the card loop, so a saved deck with no cards
+                        // still shows in its slot.
+                        Baraja1.GetComponent<Image>().color = Color.white;
+                        Baraja1.transform.GetChild(0).gameObject.GetComponent<Text>().text = nombreBaraja;
                         foreach (string b in DatosDelJuego.barajas[a])
                         {
                             B1.Add(b);
-                            // The header is only updated inside the card loop, so a saved deck
-                            // with no cards leaves the header black even though B1 is now a
-                            // non-null empty list.
-                            Baraja1.GetComponent<Image>().color = Color.white;
-                            Baraja1.transform.GetChild(0).gameObject.GetComponent<Text>().text = nombreBaraja;
                             Debug.Log(b);
                         }
                     }
@@ -102,11 +106,11 @@ public class SeleccionarBaraja : MonoBehaviour
                 {
                     if (DatosDelJuego.nombreBarajas[a] == nombreBaraja)
                     {
+                        Baraja2.GetComponent<Image>().color = Color.white;
+                        Baraja2.transform.GetChild(0).gameObject.GetComponent<Text>().text = nombreBaraja;
                         foreach (string b in DatosDelJuego.barajas[a])
                         {
                             B2.Add(b);
-                            Baraja2.GetComponent<Image>().color = Color.white;
-                            Baraja2.transform.GetChild(0).gameObject.GetComponent<Text>().text = nombreBaraja;
                             Debug.Log(b);
                         }
                     }

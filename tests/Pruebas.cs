@@ -204,15 +204,24 @@ public class Pruebas
     public void ElegirBarajasLlenaLosHuecosYSoltarlasLosVacia()
     {
         ConBarajas();
+        DatosDelJuego.nombreBarajas.Add("TRES");
+        DatosDelJuego.barajas.Add(new List<string> { "03_A_Diamantes" });
+        GuardarCargar.guardarCargar.Guardar();
         Pulsar("SELECCIONAR BARAJA");
         GameObject[] filas = Hijos(escena.seleccionarBaraja.Container);
-        Assert.Equal(new[] { "UNO", "DOS" }, filas.Select(f => Texto(f.transform.GetChild(0).gameObject)));
+        Assert.Equal(new[] { "UNO", "DOS", "TRES" }, filas.Select(f => Texto(f.transform.GetChild(0).gameObject)));
 
         GameObject hueco1 = escena.seleccionarBaraja.Baraja1, hueco2 = escena.seleccionarBaraja.Baraja2;
         Pulsar("UNO");
         Pulsar("DOS");
         Assert.Equal("UNO", Texto(hueco1));
         Assert.Equal("DOS", Texto(hueco2));
+
+        // A third deck takes no slot while both are full, so a second click on it frees none.
+        Pulsar("TRES");
+        Pulsar("TRES");
+        Assert.Equal("DOS", Texto(hueco2));
+        Assert.Equal(Color.white, filas[2].transform.GetChild(0).GetComponent<Image>().color);
 
         Pulsar("UNO");
         Assert.Equal("ELIJE UNA BARAJA", Texto(hueco1));
