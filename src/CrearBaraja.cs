@@ -109,7 +109,7 @@ public class CrearBaraja : MonoBehaviour
                 // unique within baraja_poker for this to find a single copy.
                 if (currentCarta.GetComponent<Image>().sprite.name == cartasSeleccionadas[i].GetComponent<Image>().sprite.name)
                 {
-                    Destroy(cartasSeleccionadas[i].gameObject);
+                    Destroy(cartasSeleccionadas[i]);
                     cartasSeleccionadas.RemoveAt(i);
                 }
             }
@@ -129,7 +129,7 @@ public class CrearBaraja : MonoBehaviour
         {
             if (currentCarta.GetComponent<Image>().sprite.name == Cartas[i].GetComponent<Image>().sprite.name)
             {
-                animCarta = Cartas[i].gameObject;
+                animCarta = Cartas[i];
                 animCarta.GetComponent<Image>().color = colorNormal;
             }
         }
@@ -138,7 +138,7 @@ public class CrearBaraja : MonoBehaviour
         {
             if (animCarta.GetComponent<Image>().sprite.name == cartasSeleccionadas[i].GetComponent<Image>().sprite.name)
             {
-                Destroy(cartasSeleccionadas[i].gameObject);
+                Destroy(cartasSeleccionadas[i]);
                 cartasSeleccionadas.RemoveAt(i);
             }
         }

@@ -278,7 +278,7 @@ public class Partida : MonoBehaviour
         {
             // Removes the newest card in baraja1, which is the king added by the matching broken
             // heart.
-            Destroy(DatosDelJuego.baraja1[DatosDelJuego.baraja1.Count-1].gameObject);
+            Destroy(DatosDelJuego.baraja1[DatosDelJuego.baraja1.Count-1]);
             DatosDelJuego.baraja1.RemoveAt(DatosDelJuego.baraja1.Count - 1);
             ComprobarSiQuedanCartas(partida.baraja0, DatosDelJuego.baraja1);
         }

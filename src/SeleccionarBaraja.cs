@@ -49,7 +49,7 @@ public class SeleccionarBaraja : MonoBehaviour
         Baraja2.transform.GetChild(0).gameObject.GetComponent<Text>().text = "ELIJE UNA BARAJA";
         foreach (string x in DatosDelJuego.nombreBarajas)
         {
-            GameObject b = Instantiate(BarajaCategoriasPrefab) as GameObject;
+            GameObject b = Instantiate(BarajaCategoriasPrefab);
             b.transform.SetParent(Container.transform);
             b.transform.localScale = new Vector3(1f, 1f, 1f);
             b.transform.GetChild(0).gameObject.transform.GetChild(0).GetComponent<Text>().text = x;
@@ -207,7 +207,7 @@ public class SeleccionarBaraja : MonoBehaviour
                     // by VerBaraja.
                     GameObject.Destroy(Container.transform.GetChild(Padre.transform.GetSiblingIndex() + 1).gameObject);
                 }
-                GameObject.Destroy(b.gameObject);
+                GameObject.Destroy(b);
             }
         }
     }
@@ -218,8 +218,8 @@ public class SeleccionarBaraja : MonoBehaviour
         {
             EventSystem.current.currentSelectedGameObject.GetComponent<Image>().color = new Color(.2f, .2f, .2f, 1f);
             GameObject Padre = EventSystem.current.currentSelectedGameObject.transform.parent.gameObject;
-            string nombreBaraja = Padre.gameObject.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.GetComponent<Text>().text;
-            GameObject VisorCartas = Instantiate(VisorCartasPrefab) as GameObject;
+            string nombreBaraja = Padre.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.GetComponent<Text>().text;
+            GameObject VisorCartas = Instantiate(VisorCartasPrefab);
             VisorCartas.transform.SetParent(Container.transform);
             // The viewer goes straight after its row. BorrarBaraja and the closing branch below
             // rely on finding it at the row's sibling index + 1.
@@ -243,7 +243,7 @@ public class SeleccionarBaraja : MonoBehaviour
             {
                 foreach (string x in barajaSeleccionada)
                 {
-                    GameObject g = Instantiate(CartaPrefab) as GameObject;
+                    GameObject g = Instantiate(CartaPrefab);
                     // Sprites are matched to card names by a linear search. If a name has no
                     // sprite, the prefab keeps its default image. If several match, the last one
                     // wins.
@@ -296,7 +296,7 @@ public class SeleccionarBaraja : MonoBehaviour
             {
                 foreach (string x in B1)
                 {
-                    GameObject g = Instantiate(CartaPrefab) as GameObject;
+                    GameObject g = Instantiate(CartaPrefab);
                     foreach (Sprite y in CrearBaraja.sprites)
                     {
                         if (y.name == x)
@@ -316,7 +316,7 @@ public class SeleccionarBaraja : MonoBehaviour
             {
                 foreach (string x in B2)
                 {
-                    GameObject g = Instantiate(CartaPrefab) as GameObject;
+                    GameObject g = Instantiate(CartaPrefab);
                     foreach (Sprite y in CrearBaraja.sprites)
                     {
                         if (y.name == x)
