@@ -184,7 +184,6 @@ public class SeleccionarBaraja : MonoBehaviour
                 // If the deleted deck was selected, its header slot is cleared too.
                 if(b.transform.GetChild(0).gameObject.GetComponent<Image>().color == new Color(.2f, .2f, .2f, 1f))
                 {
-                    nombreBaraja = b.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.GetComponent<Text>().text;
                     if (Baraja1.transform.GetChild(0).gameObject.GetComponent<Text>().text == nombreBaraja)
                     {
                         B1 = null;
@@ -200,12 +199,11 @@ public class SeleccionarBaraja : MonoBehaviour
                 }
                 // A non-white view button (child 2) means this row's preview is open, so it is
                 // destroyed along with the row.
-                if (EventSystem.current.currentSelectedGameObject.transform.parent.gameObject.transform.GetChild(2).gameObject.GetComponent<Image>().color != Color.white)
+                if (b.transform.GetChild(2).gameObject.GetComponent<Image>().color != Color.white)
                 {
-                    GameObject Padre = EventSystem.current.currentSelectedGameObject.transform.parent.gameObject;
                     // This is the open preview for this row, placed at the row's sibling index + 1
                     // by VerBaraja.
-                    GameObject.Destroy(Container.transform.GetChild(Padre.transform.GetSiblingIndex() + 1).gameObject);
+                    GameObject.Destroy(Container.transform.GetChild(b.transform.GetSiblingIndex() + 1).gameObject);
                 }
                 GameObject.Destroy(b);
             }
