@@ -36,14 +36,14 @@ public class GuardarCargar : MonoBehaviour
         Debug.Log("Guardar");
         // File.Create overwrites the whole file, so every save writes all decks again.
         FileStream fileStream = File.Create(rutaArchivo);
-        BinaryWriter b = new BinaryWriter(fileStream);
+        // Disposed when the method ends, even if Escribir throws, so the file is always closed.
+        using BinaryWriter b = new BinaryWriter(fileStream);
 
         DatosAGuardar datosGuardados = new DatosAGuardar();
         datosGuardados.barajasEnDisco = DatosDelJuego.barajas;
         datosGuardados.nombreBarajasEnDisco = DatosDelJuego.nombreBarajas;
 
         datosGuardados.Escribir(b);
-        b.Close();
     }
 
     public void Cargar()

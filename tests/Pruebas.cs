@@ -198,6 +198,12 @@ public class Pruebas
         Releer();
         Assert.Empty(DatosDelJuego.nombreBarajas);
         Assert.Empty(DatosDelJuego.barajas);
+
+        // A save that fails halfway still closes the file, so it can be read again.
+        DatosDelJuego.nombreBarajas.Add(null);
+        Assert.Throws<ArgumentNullException>(GuardarCargar.guardarCargar.Guardar);
+        Releer();
+        Assert.Empty(DatosDelJuego.nombreBarajas);
     }
 
     [Fact]
